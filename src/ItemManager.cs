@@ -322,7 +322,7 @@ public class ItemManager : Singleton<ItemManager>
                 }
             }
 
-            if (y < _gameBlockManager._gridSize - 1)
+            if (y < _gameBlockManager._gridLayerSize - 1)
             {
                 tempBlock = _gameBlockManager.blocks[x, y + 1, z];
                 
@@ -398,7 +398,7 @@ public class ItemManager : Singleton<ItemManager>
                 }
             }
 
-            if (y < _challengeBlockManager._gridSize - 1)
+            if (y < _challengeBlockManager._gridLayerSize - 1)
             {
                 tempBlock = _challengeBlockManager.blocks[x, y + 1, z];
                 
@@ -472,7 +472,7 @@ public class ItemManager : Singleton<ItemManager>
                 }
             }
 
-            if (y < _suddenDeathBlockManager._gridSize - 1)
+            if (y < _suddenDeathBlockManager._gridLayerSize - 1)
             {
                 tempBlock = _suddenDeathBlockManager.blocks[x, y + 1, z];
                 
@@ -546,7 +546,7 @@ public class ItemManager : Singleton<ItemManager>
                 }
             }
 
-            if (y < _doubleStepBlockManager._gridSize - 1)
+            if (y < _doubleStepBlockManager._gridLayerSize - 1)
             {
                 tempBlock = _doubleStepBlockManager.blocks[x, y + 1, z];
                 
@@ -620,7 +620,7 @@ public class ItemManager : Singleton<ItemManager>
                 }
             }
 
-            if (y < _noMercyBlockManager._gridSize - 1)
+            if (y < _noMercyBlockManager._gridLayerSize - 1)
             {
                 tempBlock = _noMercyBlockManager.blocks[x, y + 1, z];
                 
@@ -694,7 +694,7 @@ public class ItemManager : Singleton<ItemManager>
                 }
             }
 
-            if (y < _offBeatBlockManager._gridSize - 1)
+            if (y < _offBeatBlockManager._gridLayerSize - 1)
             {
                 tempBlock = _offBeatBlockManager.blocks[x, y + 1, z];
                 
@@ -768,7 +768,7 @@ public class ItemManager : Singleton<ItemManager>
                 }
             }
 
-            if (y < _dontStopBlockManager._gridSize - 1)
+            if (y < _dontStopBlockManager._gridLayerSize - 1)
             {
                 tempBlock = _dontStopBlockManager.blocks[x, y + 1, z];
                 
@@ -843,7 +843,7 @@ public class ItemManager : Singleton<ItemManager>
                 }
             }
 
-            if (y < _vsBlockManager._gridSize - 1)
+            if (y < _vsBlockManager._gridLayerSize - 1)
             {
                 tempBlock = _vsBlockManager.blocks[user][x, y + 1, z];
                 
@@ -2511,8 +2511,7 @@ public class ItemManager : Singleton<ItemManager>
 
             if (random == 0)
             {
-                // The loop bound is _gridLayerSize, so the line length follows the layer count.
-                for (int i = 0; i < _gameBlockManager._gridLayerSize; i++)
+                for (int i = 0; i < _gameBlockManager._gridSize; i++)
                 {
                     tempBlock = _gameBlockManager.blocks[i, y, z];
                     
@@ -2524,7 +2523,7 @@ public class ItemManager : Singleton<ItemManager>
             }
             else
             {
-                for (int i = 0; i < _gameBlockManager._gridLayerSize; i++)
+                for (int i = 0; i < _gameBlockManager._gridSize; i++)
                 {
                     tempBlock = _gameBlockManager.blocks[x, y, i];
                     
@@ -2551,7 +2550,7 @@ public class ItemManager : Singleton<ItemManager>
 
             if (random == 0)
             {
-                for (int i = 0; i < _challengeBlockManager._gridLayerSize; i++)
+                for (int i = 0; i < _challengeBlockManager._gridSize; i++)
                 {
                     tempBlock = _challengeBlockManager.blocks[i, y, z];
                     
@@ -2563,7 +2562,7 @@ public class ItemManager : Singleton<ItemManager>
             }
             else
             {
-                for (int i = 0; i < _challengeBlockManager._gridLayerSize; i++)
+                for (int i = 0; i < _challengeBlockManager._gridSize; i++)
                 {
                     tempBlock = _challengeBlockManager.blocks[x, y, i];
                     
@@ -2590,7 +2589,7 @@ public class ItemManager : Singleton<ItemManager>
 
             if (random == 0)
             {
-                for (int i = 0; i < _suddenDeathBlockManager._gridLayerSize; i++)
+                for (int i = 0; i < _suddenDeathBlockManager._gridSize; i++)
                 {
                     tempBlock = _suddenDeathBlockManager.blocks[i, y, z];
                     
@@ -2602,7 +2601,7 @@ public class ItemManager : Singleton<ItemManager>
             }
             else
             {
-                for (int i = 0; i < _suddenDeathBlockManager._gridLayerSize; i++)
+                for (int i = 0; i < _suddenDeathBlockManager._gridSize; i++)
                 {
                     tempBlock = _suddenDeathBlockManager.blocks[x, y, i];
                     
@@ -2629,7 +2628,7 @@ public class ItemManager : Singleton<ItemManager>
 
             if (random == 0)
             {
-                for (int i = 0; i < _doubleStepBlockManager._gridLayerSize; i++)
+                for (int i = 0; i < _doubleStepBlockManager._gridSize; i++)
                 {
                     tempBlock = _doubleStepBlockManager.blocks[i, y, z];
                     
@@ -2641,7 +2640,7 @@ public class ItemManager : Singleton<ItemManager>
             }
             else
             {
-                for (int i = 0; i < _doubleStepBlockManager._gridLayerSize; i++)
+                for (int i = 0; i < _doubleStepBlockManager._gridSize; i++)
                 {
                     tempBlock = _doubleStepBlockManager.blocks[x, y, i];
                     
@@ -2668,7 +2667,7 @@ public class ItemManager : Singleton<ItemManager>
 
             if (random == 0)
             {
-                for (int i = 0; i < _noMercyBlockManager._gridLayerSize; i++)
+                for (int i = 0; i < _noMercyBlockManager._gridSize; i++)
                 {
                     tempBlock = _noMercyBlockManager.blocks[i, y, z];
                     
@@ -2680,7 +2679,7 @@ public class ItemManager : Singleton<ItemManager>
             }
             else
             {
-                for (int i = 0; i < _noMercyBlockManager._gridLayerSize; i++)
+                for (int i = 0; i < _noMercyBlockManager._gridSize; i++)
                 {
                     tempBlock = _noMercyBlockManager.blocks[x, y, i];
                     
@@ -2707,7 +2706,7 @@ public class ItemManager : Singleton<ItemManager>
 
             if (random == 0)
             {
-                for (int i = 0; i < _offBeatBlockManager._gridLayerSize; i++)
+                for (int i = 0; i < _offBeatBlockManager._gridSize; i++)
                 {
                     tempBlock = _offBeatBlockManager.blocks[i, y, z];
                     
@@ -2719,7 +2718,7 @@ public class ItemManager : Singleton<ItemManager>
             }
             else
             {
-                for (int i = 0; i < _offBeatBlockManager._gridLayerSize; i++)
+                for (int i = 0; i < _offBeatBlockManager._gridSize; i++)
                 {
                     tempBlock = _offBeatBlockManager.blocks[x, y, i];
                     
@@ -2746,7 +2745,7 @@ public class ItemManager : Singleton<ItemManager>
 
             if (random == 0)
             {
-                for (int i = 0; i < _dontStopBlockManager._gridLayerSize; i++)
+                for (int i = 0; i < _dontStopBlockManager._gridSize; i++)
                 {
                     tempBlock = _dontStopBlockManager.blocks[i, y, z];
                     
@@ -2758,7 +2757,7 @@ public class ItemManager : Singleton<ItemManager>
             }
             else
             {
-                for (int i = 0; i < _dontStopBlockManager._gridLayerSize; i++)
+                for (int i = 0; i < _dontStopBlockManager._gridSize; i++)
                 {
                     tempBlock = _dontStopBlockManager.blocks[x, y, i];
                     
@@ -2785,7 +2784,7 @@ public class ItemManager : Singleton<ItemManager>
 
             if (random == 0)
             {
-                for (int i = 0; i < _vsBlockManager._gridLayerSize; i++)
+                for (int i = 0; i < _vsBlockManager._gridSize; i++)
                 {
                     tempBlock = _vsBlockManager.blocks[user][i, y, z];
                     
@@ -2797,7 +2796,7 @@ public class ItemManager : Singleton<ItemManager>
             }
             else
             {
-                for (int i = 0; i < _vsBlockManager._gridLayerSize; i++)
+                for (int i = 0; i < _vsBlockManager._gridSize; i++)
                 {
                     tempBlock = _vsBlockManager.blocks[user][x, y, i];
                     

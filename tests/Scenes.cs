@@ -74,7 +74,8 @@ static class Scenes
     }
 
     /// <summary>
-    /// A play scene of one single-player mode at half HP, beside the item system with every item at
+    /// A play scene of one single-player mode at half HP, with bans (if any) for two seconds after
+    /// every second, beside the item system with every item at
     /// the level given.
     /// </summary>
     public static (ItemManager items, TMode mode, TBoard board) Play<TMode, TBoard>(int level = 1, int size = 5, int layers = 5, Block[] bans = null)
@@ -85,6 +86,8 @@ static class Scenes
         {
             manager.hp = 50f;
             manager.banOrder = bans ?? new Block[0];
+            manager.banInterval = 1f;
+            manager.banTime = 2f;
             manager.warning = Warnings();
         });
         TBoard board = play.AddComponent<TBoard>(manager =>

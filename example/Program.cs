@@ -61,33 +61,35 @@ GameManager game = play.AddComponent<GameManager>(mode =>
 GameBlockManager board = play.AddComponent<GameBlockManager>();
 Run(1.5f);
 
-void Use(string use, Action item, float seconds = 0f)
+void Remove(string use, Action item, float seconds = 0f)
 {
     int active = board.workBlockLists.Count;
     float hp = game.hp;
-    Block ban = game.banBlock;
-    int fever = game.fever;
     item();
     Run(seconds);
-    Console.WriteLine(use + ": " + (active - board.workBlockLists.Count) + " blocks removed, HP " + hp + " -> " + game.hp
-        + ", ban " + ban + " -> " + game.banBlock + ", fever " + fever + " -> " + game.fever
-        + ", rates: score " + items.taurusScoreRate + ", coin " + items.geminiCoinPlusRate + ", fever time +" + items.virgoFeverTimePlus
-        + ", healing " + items.aquariusHealingRate + ", pisces " + items.piscesCoinPlusRate + "/" + items.piscesScoreRate + "/" + items.piscesHealingRate);
+    Console.WriteLine(use + ": " + (active - board.workBlockLists.Count) + " blocks removed, HP " + hp + " -> " + game.hp);
 }
 
-Use("Aries at 2:2:2", () => items.Aries("2:2:2"));
-Use("Taurus", () => items.Taurus());
-Use("Gemini", () => items.Gemini());
-Use("Cancer at 1:0:1", () => items.Cancer("1:0:1"));
-Use("Leo", () => items.Leo());
-Use("Virgo", () => items.Virgo());
-Use("Libra on R", () => items.Libra(Block.R));
-Use("Scorpius at 3:3:3, after its delay", () => items.Scorpius("3:3:3"), items.scorpiusExplosionTimeLevel[1] + frame);
-Use("Sagittarius linking G", () => Console.WriteLine("  fever point added: " + items.Sagittarius(Block.G)));
-Use("Capricornus at 0:4:0", () => items.Capricornus("0:4:0"));
-Use("Aquarius", () => items.Aquarius());
-Use("Pisces", () => items.Pisces());
-Use("Gemini and Aquarius, after their holding time", () => { }, items.geminiHoldingTimeLevel[1]);
+Block ban = game.banBlock;
+items.Leo();
+Console.WriteLine("Leo: ban " + ban + " -> " + game.banBlock);
+Remove("Aries at 2:2:2", () => items.Aries("2:2:2"));
+Remove("Cancer at 1:0:1", () => items.Cancer("1:0:1"));
+Remove("Libra on R", () => items.Libra(Block.R));
+Remove("Scorpius at 3:3:3, after its delay", () => items.Scorpius("3:3:3"), items.scorpiusExplosionTimeLevel[1] + frame);
+Remove("Capricornus at 0:4:0", () => items.Capricornus("0:4:0"));
+Console.WriteLine("Sagittarius linking G: fever point added " + items.Sagittarius(Block.G) + ", fever " + game.fever);
+items.Taurus();
+items.Gemini();
+items.Virgo();
+items.Aquarius();
+items.Pisces();
+Console.WriteLine("Taurus score rate " + items.taurusScoreRate + ", Gemini coin rate " + items.geminiCoinPlusRate
+    + ", Virgo fever time +" + items.virgoFeverTimePlus + ", Aquarius healing rate " + items.aquariusHealingRate
+    + ", Pisces coin/score/healing rates " + items.piscesCoinPlusRate + "/" + items.piscesScoreRate + "/" + items.piscesHealingRate);
+Run(items.geminiHoldingTimeLevel[1]);
+Console.WriteLine("After the holding time: Gemini coin rate " + items.geminiCoinPlusRate + ", Aquarius healing rate "
+    + items.aquariusHealingRate + ", ban " + game.banBlock);
 
 // Only Vungle has a plain ad and only Unity Ads a rewarded one.
 Vungle.adReady = true;

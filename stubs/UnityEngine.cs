@@ -151,6 +151,7 @@ namespace UnityEngine
         public Color color = new Color(1f, 1f, 1f, 1f);
     }
 
+    /// <summary>A source plays from the start; Pause and UnPause stop and resume it.</summary>
     public class AudioSource : Behaviour
     {
         public bool isPlaying { get; private set; } = true;

@@ -176,25 +176,32 @@ public class ItemEffectTests
     }
 
     [Fact]
-    public void Items_act_on_the_board_and_player_of_whichever_single_player_mode_runs()
+    public void Items_act_on_the_board_and_player_of_whichever_single_player_mode_runs_now()
     {
-        AriesActsOn<GameManager, GameBlockManager>();
-        AriesActsOn<ChallengeManager, ChallengeBlockManager>();
-        AriesActsOn<SuddenDeathManager, SuddenDeathBlockManager>();
-        AriesActsOn<DoubleStepManager, DoubleStepBlockManager>();
-        AriesActsOn<NoMercyManager, NoMercyBlockManager>();
-        AriesActsOn<OffBeatManager, OffBeatBlockManager>();
-        AriesActsOn<DontStopManager, DontStopBlockManager>();
+        ItemManager items = Scenes.Items(Scenes.Levels(1));
+
+        AriesActsOn<GameManager, GameBlockManager>(items);
+        AriesActsOn<ChallengeManager, ChallengeBlockManager>(items);
+        AriesActsOn<SuddenDeathManager, SuddenDeathBlockManager>(items);
+        AriesActsOn<DoubleStepManager, DoubleStepBlockManager>(items);
+        AriesActsOn<NoMercyManager, NoMercyBlockManager>(items);
+        AriesActsOn<OffBeatManager, OffBeatBlockManager>(items);
+        AriesActsOn<DontStopManager, DontStopBlockManager>(items);
     }
 
-    static void AriesActsOn<TMode, TBoard>() where TMode : ModeManager<TMode>, new() where TBoard : BlockManager<TBoard>, new()
+    /// <summary>
+    /// Plays one mode, then leaves it as loading the next scene would, so the next mode's items
+    /// must not find this one's destroyed managers.
+    /// </summary>
+    static void AriesActsOn<TMode, TBoard>(ItemManager items) where TMode : ModeManager<TMode>, new() where TBoard : BlockManager<TBoard>, new()
     {
-        Scenes.Clear();
-        var (items, mode, board) = Scenes.Play<TMode, TBoard>();
+        var (play, mode, board) = Scenes.PlayScene<TMode, TBoard>();
+        Engine.Frame(Scenes.Frame);
 
         items.Aries("2:2:2");
 
         Assert.Equal(125 - 6, board.workBlockLists.Count);
         Assert.Equal(56f, mode.hp);
+        Object.Destroy(play);
     }
 }

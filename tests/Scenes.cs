@@ -75,10 +75,9 @@ static class Scenes
 
     /// <summary>
     /// A play scene of one single-player mode at half HP, with bans (if any) for two seconds after
-    /// every second, beside the item system with every item at
-    /// the level given.
+    /// every second; it starts on the next frame.
     /// </summary>
-    public static (ItemManager items, TMode mode, TBoard board) Play<TMode, TBoard>(int level = 1, int size = 5, int layers = 5, Block[] bans = null)
+    public static (GameObject play, TMode mode, TBoard board) PlayScene<TMode, TBoard>(int size = 5, int layers = 5, Block[] bans = null)
         where TMode : ModeManager<TMode>, new() where TBoard : BlockManager<TBoard>, new()
     {
         GameObject play = new GameObject("Play");
@@ -95,12 +94,16 @@ static class Scenes
             manager._gridSize = size;
             manager._gridLayerSize = layers;
         });
-        return (Items(Levels(level)), mode, board);
+        return (play, mode, board);
     }
 
+    /// <summary>
+    /// A play scene of the main mode beside the item system with every item at the level given.
+    /// </summary>
     public static (ItemManager items, GameManager game, GameBlockManager board) Game(int level = 1, int size = 5, int layers = 5, Block[] bans = null)
     {
-        return Play<GameManager, GameBlockManager>(level, size, layers, bans);
+        var (_, game, board) = PlayScene<GameManager, GameBlockManager>(size, layers, bans);
+        return (Items(Levels(level)), game, board);
     }
 
     /// <summary>

@@ -31,10 +31,6 @@ namespace UnityEngine
             {
                 foreach (var component in gameObject.components) component.destroyed = true;
             }
-            else if (obj is Component component)
-            {
-                component.gameObject.components.Remove(component);
-            }
 
             obj.destroyed = true;
             Engine.components.RemoveAll(c => c.destroyed);

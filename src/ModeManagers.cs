@@ -155,11 +155,12 @@ public class VSManager : Singleton<VSManager>
 static class ModeRules
 {
     /// <summary>
-    /// Waits, bans a random colour of order, ends the ban after time seconds, and repeats.
+    /// Waits, bans a random colour of order, ends the ban after time seconds, and repeats; an empty
+    /// order is a mode without bans, so nothing is banned.
     /// </summary>
     public static IEnumerator RandomBan(Block[] order, float interval, float time, Action<Block> ban)
     {
-        while (true)
+        while (order.Length > 0)
         {
             yield return new WaitForSeconds(interval);
             ban(order[UnityEngine.Random.Range(0, order.Length)]);

@@ -101,6 +101,13 @@ public class ItemEffectTests
         Assert.Equal(0f, game.warning[1].color.a);
         Scenes.Run(3f);
         Assert.Equal(Block.R, game.banBlock);
+
+        // In a mode without bans the loop that Leo restarts bans nothing and the game goes on.
+        Scenes.Clear();
+        var (_, challenge, _) = Scenes.PlayScene<ChallengeManager, ChallengeBlockManager>();
+        Scenes.Items(Scenes.Levels(1)).Leo();
+        Scenes.Run(30f);
+        Assert.Equal(Block.NONE, challenge.banBlock);
     }
 
     [Fact]

@@ -25,10 +25,7 @@ public class ModeManager<T> : Singleton<T> where T : MonoBehaviour
 
     void Start()
     {
-        if (banOrder.Length > 0)
-        {
-            StartCoroutine("RandomBan");
-        }
+        StartCoroutine("RandomBan");
     }
 
     IEnumerator RandomBan()
@@ -98,11 +95,8 @@ public class VSManager : Singleton<VSManager>
 
     void Start()
     {
-        if (banOrder.Length > 0)
-        {
-            StartCoroutine("RandomBan1");
-            StartCoroutine("RandomBan2");
-        }
+        StartCoroutine("RandomBan1");
+        StartCoroutine("RandomBan2");
     }
 
     IEnumerator RandomBan1()

@@ -1432,9 +1432,9 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    // Runs only while the colour list has at least as many blocks as the player's
-                    // current chain. Otherwise the loop stops early.
-                    if (_gameBlockManager.rBlockLists.Count >= _gameBlockManager.selectedBlockLists.Count)
+                    // Runs only while the colour list has more blocks than the player's current
+                    // chain, so at least one pick lies outside it. Otherwise the loop stops early.
+                    if (_gameBlockManager.rBlockLists.Count > _gameBlockManager.selectedBlockLists.Count)
                     {
                         // Random.Range with int arguments leaves out the upper bound, so r is a
                         // valid index from 0 to Count - 1.
@@ -1466,7 +1466,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_gameBlockManager.gBlockLists.Count >= _gameBlockManager.selectedBlockLists.Count)
+                    if (_gameBlockManager.gBlockLists.Count > _gameBlockManager.selectedBlockLists.Count)
                     {
                         int g = UnityEngine.Random.Range(0, _gameBlockManager.gBlockLists.Count);
 
@@ -1490,7 +1490,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_gameBlockManager.bBlockLists.Count >= _gameBlockManager.selectedBlockLists.Count)
+                    if (_gameBlockManager.bBlockLists.Count > _gameBlockManager.selectedBlockLists.Count)
                     {
                         int b = UnityEngine.Random.Range(0, _gameBlockManager.bBlockLists.Count);
 
@@ -1525,7 +1525,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_challengeBlockManager.rBlockLists.Count >= _challengeBlockManager.selectedBlockLists.Count)
+                    if (_challengeBlockManager.rBlockLists.Count > _challengeBlockManager.selectedBlockLists.Count)
                     {
                         int r = UnityEngine.Random.Range(0, _challengeBlockManager.rBlockLists.Count);
 
@@ -1549,7 +1549,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_challengeBlockManager.gBlockLists.Count >= _challengeBlockManager.selectedBlockLists.Count)
+                    if (_challengeBlockManager.gBlockLists.Count > _challengeBlockManager.selectedBlockLists.Count)
                     {
                         int g = UnityEngine.Random.Range(0, _challengeBlockManager.gBlockLists.Count);
 
@@ -1573,7 +1573,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_challengeBlockManager.bBlockLists.Count >= _challengeBlockManager.selectedBlockLists.Count)
+                    if (_challengeBlockManager.bBlockLists.Count > _challengeBlockManager.selectedBlockLists.Count)
                     {
                         int b = UnityEngine.Random.Range(0, _challengeBlockManager.bBlockLists.Count);
 
@@ -1607,7 +1607,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_suddenDeathBlockManager.rBlockLists.Count >= _suddenDeathBlockManager.selectedBlockLists.Count)
+                    if (_suddenDeathBlockManager.rBlockLists.Count > _suddenDeathBlockManager.selectedBlockLists.Count)
                     {
                         int r = UnityEngine.Random.Range(0, _suddenDeathBlockManager.rBlockLists.Count);
 
@@ -1631,7 +1631,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_suddenDeathBlockManager.gBlockLists.Count >= _suddenDeathBlockManager.selectedBlockLists.Count)
+                    if (_suddenDeathBlockManager.gBlockLists.Count > _suddenDeathBlockManager.selectedBlockLists.Count)
                     {
                         int g = UnityEngine.Random.Range(0, _suddenDeathBlockManager.gBlockLists.Count);
 
@@ -1655,7 +1655,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_suddenDeathBlockManager.bBlockLists.Count >= _suddenDeathBlockManager.selectedBlockLists.Count)
+                    if (_suddenDeathBlockManager.bBlockLists.Count > _suddenDeathBlockManager.selectedBlockLists.Count)
                     {
                         int b = UnityEngine.Random.Range(0, _suddenDeathBlockManager.bBlockLists.Count);
 
@@ -1689,7 +1689,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_doubleStepBlockManager.rBlockLists.Count >= _doubleStepBlockManager.selectedBlockLists.Count)
+                    if (_doubleStepBlockManager.rBlockLists.Count > _doubleStepBlockManager.selectedBlockLists.Count)
                     {
                         int r = UnityEngine.Random.Range(0, _doubleStepBlockManager.rBlockLists.Count);
 
@@ -1713,7 +1713,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_doubleStepBlockManager.gBlockLists.Count >= _doubleStepBlockManager.selectedBlockLists.Count)
+                    if (_doubleStepBlockManager.gBlockLists.Count > _doubleStepBlockManager.selectedBlockLists.Count)
                     {
                         int g = UnityEngine.Random.Range(0, _doubleStepBlockManager.gBlockLists.Count);
 
@@ -1737,7 +1737,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_doubleStepBlockManager.bBlockLists.Count >= _doubleStepBlockManager.selectedBlockLists.Count)
+                    if (_doubleStepBlockManager.bBlockLists.Count > _doubleStepBlockManager.selectedBlockLists.Count)
                     {
                         int b = UnityEngine.Random.Range(0, _doubleStepBlockManager.bBlockLists.Count);
 
@@ -1771,7 +1771,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_noMercyBlockManager.rBlockLists.Count >= _noMercyBlockManager.selectedBlockLists.Count)
+                    if (_noMercyBlockManager.rBlockLists.Count > _noMercyBlockManager.selectedBlockLists.Count)
                     {
                         int r = UnityEngine.Random.Range(0, _noMercyBlockManager.rBlockLists.Count);
 
@@ -1795,7 +1795,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_noMercyBlockManager.gBlockLists.Count >= _noMercyBlockManager.selectedBlockLists.Count)
+                    if (_noMercyBlockManager.gBlockLists.Count > _noMercyBlockManager.selectedBlockLists.Count)
                     {
                         int g = UnityEngine.Random.Range(0, _noMercyBlockManager.gBlockLists.Count);
 
@@ -1819,7 +1819,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_noMercyBlockManager.bBlockLists.Count >= _noMercyBlockManager.selectedBlockLists.Count)
+                    if (_noMercyBlockManager.bBlockLists.Count > _noMercyBlockManager.selectedBlockLists.Count)
                     {
                         int b = UnityEngine.Random.Range(0, _noMercyBlockManager.bBlockLists.Count);
 
@@ -1853,7 +1853,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_offBeatBlockManager.rBlockLists.Count >= _offBeatBlockManager.selectedBlockLists.Count)
+                    if (_offBeatBlockManager.rBlockLists.Count > _offBeatBlockManager.selectedBlockLists.Count)
                     {
                         int r = UnityEngine.Random.Range(0, _offBeatBlockManager.rBlockLists.Count);
 
@@ -1877,7 +1877,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_offBeatBlockManager.gBlockLists.Count >= _offBeatBlockManager.selectedBlockLists.Count)
+                    if (_offBeatBlockManager.gBlockLists.Count > _offBeatBlockManager.selectedBlockLists.Count)
                     {
                         int g = UnityEngine.Random.Range(0, _offBeatBlockManager.gBlockLists.Count);
 
@@ -1901,7 +1901,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_offBeatBlockManager.bBlockLists.Count >= _offBeatBlockManager.selectedBlockLists.Count)
+                    if (_offBeatBlockManager.bBlockLists.Count > _offBeatBlockManager.selectedBlockLists.Count)
                     {
                         int b = UnityEngine.Random.Range(0, _offBeatBlockManager.bBlockLists.Count);
 
@@ -1935,7 +1935,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_dontStopBlockManager.rBlockLists.Count >= _dontStopBlockManager.selectedBlockLists.Count)
+                    if (_dontStopBlockManager.rBlockLists.Count > _dontStopBlockManager.selectedBlockLists.Count)
                     {
                         int r = UnityEngine.Random.Range(0, _dontStopBlockManager.rBlockLists.Count);
 
@@ -1959,7 +1959,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_dontStopBlockManager.gBlockLists.Count >= _dontStopBlockManager.selectedBlockLists.Count)
+                    if (_dontStopBlockManager.gBlockLists.Count > _dontStopBlockManager.selectedBlockLists.Count)
                     {
                         int g = UnityEngine.Random.Range(0, _dontStopBlockManager.gBlockLists.Count);
 
@@ -1983,7 +1983,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_dontStopBlockManager.bBlockLists.Count >= _dontStopBlockManager.selectedBlockLists.Count)
+                    if (_dontStopBlockManager.bBlockLists.Count > _dontStopBlockManager.selectedBlockLists.Count)
                     {
                         int b = UnityEngine.Random.Range(0, _dontStopBlockManager.bBlockLists.Count);
 
@@ -2018,7 +2018,7 @@ public class ItemManager : Singleton<ItemManager>
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
                     // In VS, every list is chosen per player with user.
-                    if (_vsBlockManager.rBlockLists[user].Count >= _vsBlockManager.selectedBlockLists[user].Count)
+                    if (_vsBlockManager.rBlockLists[user].Count > _vsBlockManager.selectedBlockLists[user].Count)
                     {
                         int r = UnityEngine.Random.Range(0, _vsBlockManager.rBlockLists[user].Count);
 
@@ -2042,7 +2042,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_vsBlockManager.gBlockLists[user].Count >= _vsBlockManager.selectedBlockLists[user].Count)
+                    if (_vsBlockManager.gBlockLists[user].Count > _vsBlockManager.selectedBlockLists[user].Count)
                     {
                         int g = UnityEngine.Random.Range(0, _vsBlockManager.gBlockLists[user].Count);
 
@@ -2066,7 +2066,7 @@ public class ItemManager : Singleton<ItemManager>
             {
                 for (int i = 0; i < libraDestroyCount; i++)
                 {
-                    if (_vsBlockManager.bBlockLists[user].Count >= _vsBlockManager.selectedBlockLists[user].Count)
+                    if (_vsBlockManager.bBlockLists[user].Count > _vsBlockManager.selectedBlockLists[user].Count)
                     {
                         int b = UnityEngine.Random.Range(0, _vsBlockManager.bBlockLists[user].Count);
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -124,6 +125,14 @@ public class ItemEffectTests
         Assert.Equal(red - 5, board.rBlockLists.Count);
         Assert.Equal(125 - 5, board.workBlockLists.Count);
         Assert.All(selected, block => Assert.Contains(block, board.rBlockLists));
+
+        // A chain of every red block leaves nothing to pick, and so does a board with no red.
+        board.selectedBlockLists.AddRange(board.rBlockLists.Except(selected));
+        Assert.True(Task.Run(() => items.Libra(Block.R)).Wait(2000));
+        Assert.Equal(red - 5, board.rBlockLists.Count);
+        board.selectedBlockLists.Clear();
+        for (int i = 0; i <= red / 5; i++) items.Libra(Block.R);
+        Assert.Empty(board.rBlockLists);
     }
 
     [Fact]

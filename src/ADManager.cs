@@ -164,10 +164,12 @@ public class ADManager : Singleton<ADManager>
         if (Vungle.isAdvertAvailable())
         {
             // The handler goes onto the shared finish event, which also carries the audio-resume
-            // handler from Awake.
+            // handler from Awake, and removes itself so it runs for this ad only.
             if (Result != null)
             {
-                Vungle.onAdFinishedEvent += Result;
+                Action<AdFinishedEventArgs> once = null;
+                once = (args) => { Vungle.onAdFinishedEvent -= once; Result(args); };
+                Vungle.onAdFinishedEvent += once;
             }
             else
             {

@@ -182,10 +182,12 @@ public class BootTests
         Show(true);
         Assert.Equal(new[] { "Unity Finished", "Vungle True" }, results);
         Assert.Equal(true, Vungle.played[0]["incentivized"]);
+        Show(true);
+        Assert.Equal(new[] { "Unity Finished", "Vungle True", "Vungle True" }, results);
 
         Advertisement.readyPlacements.Add("video");
         Vungle.adReady = false;
         Show(false);
-        Assert.Equal(2, results.Count);
+        Assert.Equal(3, results.Count);
     }
 }

@@ -220,15 +220,13 @@ public class ItemManager : Singleton<ItemManager>
             else
             {
                 // Writes the empty default back so the next load finds a three-slot value.
-                readValue = "-1:-1:-1";
-                ObscuredPrefs.SetString("SelectedItem", readValue);
+                ObscuredPrefs.SetString("SelectedItem", "-1:-1:-1");
             }
         }
         else
         {
             // This is the first run with no saved selection: store three empty slots.
-            var temp = "-1:-1:-1";
-            ObscuredPrefs.SetString("SelectedItem", temp);
+            ObscuredPrefs.SetString("SelectedItem", "-1:-1:-1");
         }
     }
 

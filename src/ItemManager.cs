@@ -198,22 +198,22 @@ public class ItemManager : Singleton<ItemManager>
         if (ObscuredPrefs.HasKey("SelectedItem"))
         {
             var readValue = ObscuredPrefs.GetString("SelectedItem");
-            var temp = Singleton<Manager>.Instance.StringParserToInt(readValue, ':');
+            var slots = Singleton<Manager>.Instance.StringParserToInt(readValue, ':');
 
             // Only a string with exactly three slots is trusted. Any other count overwrites the
             // save with empty slots and leaves both lists empty.
-            if (temp.Length == 3)
+            if (slots.Length == 3)
             {
-                for (int i = 0; i < temp.Length; i++)
+                for (int i = 0; i < slots.Length; i++)
                 {
                     // -1 marks an empty slot, so skipping it makes the lists shorter than three. A
                     // list position then no longer matches a slot number.
-                    if (temp[i] != -1)
+                    if (slots[i] != -1)
                     {
                         // Every slot value other than -1 is used directly as an index into items,
                         // so it must be 0 to 11.
-                        selectedItems.Add(items[temp[i]]);
-                        selectedItems2.Add(items[temp[i]]);
+                        selectedItems.Add(items[slots[i]]);
+                        selectedItems2.Add(items[slots[i]]);
                     }
                 }
             }

@@ -25,9 +25,9 @@ public class ItemManager : Singleton<ItemManager>
     /// ItemInit, writing through items[index], and GetItem and the item methods return entries from
     /// it.
     /// </summary>
-    private ItemInfo[] items = new ItemInfo[12];
-    public Sprite[] itemSprite = new Sprite[12];
-    public Sprite[] itemLockSprite = new Sprite[12];
+    private ItemInfo[] items = new ItemInfo[(int)ZODIAC.END];
+    public Sprite[] itemSprite = new Sprite[(int)ZODIAC.END];
+    public Sprite[] itemLockSprite = new Sprite[(int)ZODIAC.END];
     [NonSerialized]
     public readonly ObscuredInt[][] itemUpgradeCosts = { new ObscuredInt[11], new ObscuredInt[11],
         new ObscuredInt[11], new ObscuredInt[11], new ObscuredInt[11], new ObscuredInt[11], new ObscuredInt[11],
@@ -170,7 +170,7 @@ public class ItemManager : Singleton<ItemManager>
             // Only items whose index is below the highest stage get their saved level. For
             // example, with max stage 3, items 0, 1 and 2 use saved levels and items 3 to 11 are
             // treated as level 0. The saved itemLevel values are left unchanged.
-            if (index <= (int)Singleton<User>.Instance.GetMaxStage() - 1)
+            if (index <= Singleton<User>.Instance.GetMaxStage() - 1)
             {
                 items[index].level = itemLevel[index];
             }
@@ -884,11 +884,11 @@ public class ItemManager : Singleton<ItemManager>
         // something else changes it.
         if (user == 0)
         {
-            taurusScoreRate = taurusScoreRateLevel[(int)items[1].level];
+            taurusScoreRate = taurusScoreRateLevel[items[(int)ZODIAC.TAURUS].level];
         }
         else
         {
-            taurusScoreRate2 = taurusScoreRateLevel[(int)items[1].level];
+            taurusScoreRate2 = taurusScoreRateLevel[items[(int)ZODIAC.TAURUS].level];
         }
     }
 
@@ -904,14 +904,14 @@ public class ItemManager : Singleton<ItemManager>
             StopCoroutine("GeminiCoroutine");
 
             // The timer comes from the table value for the current Gemini level, in seconds.
-            geminiHoldingTimer = geminiHoldingTimeLevel[(int)items[2].level];
+            geminiHoldingTimer = geminiHoldingTimeLevel[items[(int)ZODIAC.GEMINI].level];
             StartCoroutine("GeminiCoroutine");
         }
         else
         {
             StopCoroutine("GeminiCoroutine2");
 
-            geminiHoldingTimer2 = geminiHoldingTimeLevel[(int)items[2].level];
+            geminiHoldingTimer2 = geminiHoldingTimeLevel[items[(int)ZODIAC.GEMINI].level];
             StartCoroutine("GeminiCoroutine2");
         }
     }
@@ -923,7 +923,7 @@ public class ItemManager : Singleton<ItemManager>
     IEnumerator GeminiCoroutine()
     {
         // Set again every frame, so a level change during the effect applies on the next frame.
-        geminiCoinPlusRate = geminiCoinRateLevel[(int)items[2].level];
+        geminiCoinPlusRate = geminiCoinRateLevel[items[(int)ZODIAC.GEMINI].level];
         geminiHoldingTimer -= Time.deltaTime;
 
         yield return null;
@@ -946,7 +946,7 @@ public class ItemManager : Singleton<ItemManager>
     /// </summary>
     IEnumerator GeminiCoroutine2()
     {
-        geminiCoinPlusRate2 = geminiCoinRateLevel[(int)items[2].level];
+        geminiCoinPlusRate2 = geminiCoinRateLevel[items[(int)ZODIAC.GEMINI].level];
         geminiHoldingTimer2 -= Time.deltaTime;
 
         yield return null;
@@ -1175,7 +1175,7 @@ public class ItemManager : Singleton<ItemManager>
 
             // Restarting resets the countdown if Leo is used again while already active.
             StopCoroutine("LeoCoroutine");
-            leoHoldingTimer = leoHoldingTimeLevel[(int)items[4].level];
+            leoHoldingTimer = leoHoldingTimeLevel[items[(int)ZODIAC.LEO].level];
             StartCoroutine("LeoCoroutine");
         }
         else if (Singleton<ChallengeManager>.Instance != null)
@@ -1193,7 +1193,7 @@ public class ItemManager : Singleton<ItemManager>
             }
 
             StopCoroutine("LeoCoroutine");
-            leoHoldingTimer = leoHoldingTimeLevel[(int)items[4].level];
+            leoHoldingTimer = leoHoldingTimeLevel[items[(int)ZODIAC.LEO].level];
             StartCoroutine("LeoCoroutine");
         }
         else if (Singleton<SuddenDeathManager>.Instance != null)
@@ -1211,7 +1211,7 @@ public class ItemManager : Singleton<ItemManager>
             }
 
             StopCoroutine("LeoCoroutine");
-            leoHoldingTimer = leoHoldingTimeLevel[(int)items[4].level];
+            leoHoldingTimer = leoHoldingTimeLevel[items[(int)ZODIAC.LEO].level];
             StartCoroutine("LeoCoroutine");
         }
         else if (Singleton<DoubleStepManager>.Instance != null)
@@ -1229,7 +1229,7 @@ public class ItemManager : Singleton<ItemManager>
             }
 
             StopCoroutine("LeoCoroutine");
-            leoHoldingTimer = leoHoldingTimeLevel[(int)items[4].level];
+            leoHoldingTimer = leoHoldingTimeLevel[items[(int)ZODIAC.LEO].level];
             StartCoroutine("LeoCoroutine");
         }
         else if (Singleton<NoMercyManager>.Instance != null)
@@ -1247,7 +1247,7 @@ public class ItemManager : Singleton<ItemManager>
             }
 
             StopCoroutine("LeoCoroutine");
-            leoHoldingTimer = leoHoldingTimeLevel[(int)items[4].level];
+            leoHoldingTimer = leoHoldingTimeLevel[items[(int)ZODIAC.LEO].level];
             StartCoroutine("LeoCoroutine");
         }
         else if (Singleton<OffBeatManager>.Instance != null)
@@ -1265,7 +1265,7 @@ public class ItemManager : Singleton<ItemManager>
             }
 
             StopCoroutine("LeoCoroutine");
-            leoHoldingTimer = leoHoldingTimeLevel[(int)items[4].level];
+            leoHoldingTimer = leoHoldingTimeLevel[items[(int)ZODIAC.LEO].level];
             StartCoroutine("LeoCoroutine");
         }
         else if (Singleton<DontStopManager>.Instance != null)
@@ -1283,7 +1283,7 @@ public class ItemManager : Singleton<ItemManager>
             }
 
             StopCoroutine("LeoCoroutine");
-            leoHoldingTimer = leoHoldingTimeLevel[(int)items[4].level];
+            leoHoldingTimer = leoHoldingTimeLevel[items[(int)ZODIAC.LEO].level];
             StartCoroutine("LeoCoroutine");
         }
         else if (Singleton<VSManager>.Instance != null)
@@ -1308,7 +1308,7 @@ public class ItemManager : Singleton<ItemManager>
 
                     // Player 1 uses LeoCoroutine, which ends by restarting RandomBan1.
                     StopCoroutine("LeoCoroutine");
-                    leoHoldingTimer = leoHoldingTimeLevel[(int)items[4].level];
+                    leoHoldingTimer = leoHoldingTimeLevel[items[(int)ZODIAC.LEO].level];
                     StartCoroutine("LeoCoroutine");
                 }
                 else
@@ -1322,7 +1322,7 @@ public class ItemManager : Singleton<ItemManager>
                     // Player 2 has a separate loop and timer, so the two players' pauses run
                     // independently.
                     StopCoroutine("LeoCoroutine2");
-                    leoHoldingTimer2 = leoHoldingTimeLevel[(int)items[4].level];
+                    leoHoldingTimer2 = leoHoldingTimeLevel[items[(int)ZODIAC.LEO].level];
                     StartCoroutine("LeoCoroutine2");
                 }
             }
@@ -1406,11 +1406,11 @@ public class ItemManager : Singleton<ItemManager>
         // resets it.
         if (user == 0)
         {
-            virgoFeverTimePlus = virgoFeverTimePlusLevel[(int)items[5].level];
+            virgoFeverTimePlus = virgoFeverTimePlusLevel[items[(int)ZODIAC.VIRGO].level];
         }
         else
         {
-            virgoFeverTimePlus2 = virgoFeverTimePlusLevel[(int)items[5].level];
+            virgoFeverTimePlus2 = virgoFeverTimePlusLevel[items[(int)ZODIAC.VIRGO].level];
         }
     }
 
@@ -1424,7 +1424,7 @@ public class ItemManager : Singleton<ItemManager>
             GameBlockManager _gameBlockManager = Singleton<GameBlockManager>.Instance;
             // The count is read from the table for the current Libra level every time Libra is
             // used.
-            libraDestroyCount = libraDestroyCountLevel[(int)items[6].level];
+            libraDestroyCount = libraDestroyCountLevel[items[(int)ZODIAC.LIBRA].level];
 
             if (block == Block.R)
             {
@@ -1517,7 +1517,7 @@ public class ItemManager : Singleton<ItemManager>
         else if (Singleton<ChallengeBlockManager>.Instance != null)
         {
             ChallengeBlockManager _challengeBlockManager = Singleton<ChallengeBlockManager>.Instance;
-            libraDestroyCount = libraDestroyCountLevel[(int)items[6].level];
+            libraDestroyCount = libraDestroyCountLevel[items[(int)ZODIAC.LIBRA].level];
 
             if (block == Block.R)
             {
@@ -1599,7 +1599,7 @@ public class ItemManager : Singleton<ItemManager>
         else if (Singleton<SuddenDeathBlockManager>.Instance != null)
         {
             SuddenDeathBlockManager _suddenDeathBlockManager = Singleton<SuddenDeathBlockManager>.Instance;
-            libraDestroyCount = libraDestroyCountLevel[(int)items[6].level];
+            libraDestroyCount = libraDestroyCountLevel[items[(int)ZODIAC.LIBRA].level];
 
             if (block == Block.R)
             {
@@ -1681,7 +1681,7 @@ public class ItemManager : Singleton<ItemManager>
         else if (Singleton<DoubleStepBlockManager>.Instance != null)
         {
             DoubleStepBlockManager _doubleStepBlockManager = Singleton<DoubleStepBlockManager>.Instance;
-            libraDestroyCount = libraDestroyCountLevel[(int)items[6].level];
+            libraDestroyCount = libraDestroyCountLevel[items[(int)ZODIAC.LIBRA].level];
 
             if (block == Block.R)
             {
@@ -1763,7 +1763,7 @@ public class ItemManager : Singleton<ItemManager>
         else if (Singleton<NoMercyBlockManager>.Instance != null)
         {
             NoMercyBlockManager _noMercyBlockManager = Singleton<NoMercyBlockManager>.Instance;
-            libraDestroyCount = libraDestroyCountLevel[(int)items[6].level];
+            libraDestroyCount = libraDestroyCountLevel[items[(int)ZODIAC.LIBRA].level];
 
             if (block == Block.R)
             {
@@ -1845,7 +1845,7 @@ public class ItemManager : Singleton<ItemManager>
         else if (Singleton<OffBeatBlockManager>.Instance != null)
         {
             OffBeatBlockManager _offBeatBlockManager = Singleton<OffBeatBlockManager>.Instance;
-            libraDestroyCount = libraDestroyCountLevel[(int)items[6].level];
+            libraDestroyCount = libraDestroyCountLevel[items[(int)ZODIAC.LIBRA].level];
 
             if (block == Block.R)
             {
@@ -1927,7 +1927,7 @@ public class ItemManager : Singleton<ItemManager>
         else if (Singleton<DontStopBlockManager>.Instance != null)
         {
             DontStopBlockManager _dontStopBlockManager = Singleton<DontStopBlockManager>.Instance;
-            libraDestroyCount = libraDestroyCountLevel[(int)items[6].level];
+            libraDestroyCount = libraDestroyCountLevel[items[(int)ZODIAC.LIBRA].level];
 
             if (block == Block.R)
             {
@@ -2009,7 +2009,7 @@ public class ItemManager : Singleton<ItemManager>
         else if (Singleton<VSBlockManager>.Instance != null)
         {
             VSBlockManager _vsBlockManager = Singleton<VSBlockManager>.Instance;
-            libraDestroyCount = libraDestroyCountLevel[(int)items[6].level];
+            libraDestroyCount = libraDestroyCountLevel[items[(int)ZODIAC.LIBRA].level];
 
             if (block == Block.R)
             {
@@ -2096,7 +2096,7 @@ public class ItemManager : Singleton<ItemManager>
     {
         // The delay is stored in a shared field and read when the coroutine starts. If Scorpius is
         // used twice in a row, each use waits its own delay at the time it was set.
-        scorpiusExplosionTime = scorpiusExplosionTimeLevel[(int)items[7].level];
+        scorpiusExplosionTime = scorpiusExplosionTimeLevel[items[(int)ZODIAC.SCORPIUS].level];
         // The coroutine is started with an enumerator, not a name, so the string StopCoroutine
         // calls used elsewhere cannot cancel it.
         StartCoroutine(ScorpiusCoroutine(itemName, user));
@@ -2818,14 +2818,14 @@ public class ItemManager : Singleton<ItemManager>
         {
             StopCoroutine("AquariusCoroutine");
 
-            aquariusHoldingTimer = aquariusHoldingTimeLevel[(int)items[10].level];
+            aquariusHoldingTimer = aquariusHoldingTimeLevel[items[(int)ZODIAC.AQUARIUS].level];
             StartCoroutine("AquariusCoroutine");
         }
         else
         {
             StopCoroutine("AquariusCoroutine2");
 
-            aquariusHoldingTimer2 = aquariusHoldingTimeLevel[(int)items[10].level];
+            aquariusHoldingTimer2 = aquariusHoldingTimeLevel[items[(int)ZODIAC.AQUARIUS].level];
             StartCoroutine("AquariusCoroutine2");
         }
     }
@@ -2836,7 +2836,7 @@ public class ItemManager : Singleton<ItemManager>
     /// </summary>
     IEnumerator AquariusCoroutine()
     {
-        aquariusHealingRate = aquariusHealingRateLevel[(int)items[10].level];
+        aquariusHealingRate = aquariusHealingRateLevel[items[(int)ZODIAC.AQUARIUS].level];
         aquariusHoldingTimer -= Time.deltaTime;
 
         yield return null;
@@ -2853,7 +2853,7 @@ public class ItemManager : Singleton<ItemManager>
 
     IEnumerator AquariusCoroutine2()
     {
-        aquariusHealingRate2 = aquariusHealingRateLevel[(int)items[10].level];
+        aquariusHealingRate2 = aquariusHealingRateLevel[items[(int)ZODIAC.AQUARIUS].level];
         aquariusHoldingTimer2 -= Time.deltaTime;
 
         yield return null;
@@ -2875,15 +2875,15 @@ public class ItemManager : Singleton<ItemManager>
         // until changed elsewhere.
         if (user == 0)
         {
-            piscesCoinPlusRate = piscesCoinRateLevel[(int)items[11].level];
-            piscesScoreRate = piscesScoreRateLevel[(int)items[11].level];
-            piscesHealingRate = piscesHealingRateLevel[(int)items[11].level];
+            piscesCoinPlusRate = piscesCoinRateLevel[items[(int)ZODIAC.PISCES].level];
+            piscesScoreRate = piscesScoreRateLevel[items[(int)ZODIAC.PISCES].level];
+            piscesHealingRate = piscesHealingRateLevel[items[(int)ZODIAC.PISCES].level];
         }
         else
         {
-            piscesCoinPlusRate2 = piscesCoinRateLevel[(int)items[11].level];
-            piscesScoreRate2 = piscesScoreRateLevel[(int)items[11].level];
-            piscesHealingRate2 = piscesHealingRateLevel[(int)items[11].level];
+            piscesCoinPlusRate2 = piscesCoinRateLevel[items[(int)ZODIAC.PISCES].level];
+            piscesScoreRate2 = piscesScoreRateLevel[items[(int)ZODIAC.PISCES].level];
+            piscesHealingRate2 = piscesHealingRateLevel[items[(int)ZODIAC.PISCES].level];
         }
     }
 
@@ -3571,7 +3571,7 @@ public class ItemManager : Singleton<ItemManager>
         }
 
         //Taurus
-        XmlNodeList taurusScoreRateList = nodeList[1].SelectNodes("ScoreRate/Rate");
+        XmlNodeList taurusScoreRateList = nodeList[(int)ZODIAC.TAURUS].SelectNodes("ScoreRate/Rate");
 
         for (int i = 0; i < taurusScoreRateList.Count; i++)
         {
@@ -3579,7 +3579,7 @@ public class ItemManager : Singleton<ItemManager>
         }
 
         //Gemini
-        XmlNodeList geminiCoinRateList = nodeList[2].SelectNodes("CoinRate/Rate");
+        XmlNodeList geminiCoinRateList = nodeList[(int)ZODIAC.GEMINI].SelectNodes("CoinRate/Rate");
 
         // Entry 0 is also the resting rate that GeminiCoroutine restores when the effect ends.
         for (int i = 0; i < geminiCoinRateList.Count; i++)
@@ -3588,7 +3588,7 @@ public class ItemManager : Singleton<ItemManager>
         }
 
         //Virgo
-        XmlNodeList virgoFeverTimePlusList = nodeList[5].SelectNodes("FeverTimePlus/Plus");
+        XmlNodeList virgoFeverTimePlusList = nodeList[(int)ZODIAC.VIRGO].SelectNodes("FeverTimePlus/Plus");
 
         for (int i = 0; i < virgoFeverTimePlusList.Count; i++)
         {
@@ -3596,7 +3596,7 @@ public class ItemManager : Singleton<ItemManager>
         }
 
         //Libra
-        XmlNodeList libraDestroyCountList = nodeList[6].SelectNodes("DestroyCount/Count");
+        XmlNodeList libraDestroyCountList = nodeList[(int)ZODIAC.LIBRA].SelectNodes("DestroyCount/Count");
 
         for (int i = 0; i < libraDestroyCountList.Count; i++)
         {
@@ -3604,7 +3604,7 @@ public class ItemManager : Singleton<ItemManager>
         }
 
         //Scorpius
-        XmlNodeList scorpiusExplosionTimeList = nodeList[7].SelectNodes("ExplosionTime/Time");
+        XmlNodeList scorpiusExplosionTimeList = nodeList[(int)ZODIAC.SCORPIUS].SelectNodes("ExplosionTime/Time");
 
         for (int i = 0; i < scorpiusExplosionTimeList.Count; i++)
         {
@@ -3612,7 +3612,7 @@ public class ItemManager : Singleton<ItemManager>
         }
 
         //Aquarius
-        XmlNodeList aquariusHealingRateList = nodeList[10].SelectNodes("HealingRate/Rate");
+        XmlNodeList aquariusHealingRateList = nodeList[(int)ZODIAC.AQUARIUS].SelectNodes("HealingRate/Rate");
 
         // Entry 0 is the resting healing rate that AquariusCoroutine restores.
         for (int i = 0; i < aquariusHealingRateList.Count; i++)
@@ -3621,19 +3621,19 @@ public class ItemManager : Singleton<ItemManager>
         }
 
         //Pisces
-        XmlNodeList piscesCoinRateList = nodeList[11].SelectNodes("CoinRate/Rate");
+        XmlNodeList piscesCoinRateList = nodeList[(int)ZODIAC.PISCES].SelectNodes("CoinRate/Rate");
 
         for (int i = 0; i < piscesCoinRateList.Count; i++)
         {
             piscesCoinRateLevel[i] = float.Parse(piscesCoinRateList[i].InnerText);
         }
-        XmlNodeList piscesScoreRateList = nodeList[11].SelectNodes("ScoreRate/Rate");
+        XmlNodeList piscesScoreRateList = nodeList[(int)ZODIAC.PISCES].SelectNodes("ScoreRate/Rate");
 
         for (int i = 0; i < piscesScoreRateList.Count; i++)
         {
             piscesScoreRateLevel[i] = float.Parse(piscesScoreRateList[i].InnerText);
         }
-        XmlNodeList piscesHealingRateList = nodeList[11].SelectNodes("HealingRate/Rate");
+        XmlNodeList piscesHealingRateList = nodeList[(int)ZODIAC.PISCES].SelectNodes("HealingRate/Rate");
 
         for (int i = 0; i < piscesHealingRateList.Count; i++)
         {
@@ -3641,7 +3641,7 @@ public class ItemManager : Singleton<ItemManager>
         }
 
         //Gemini
-        XmlNodeList geminiHoldingTimeList = nodeList[2].SelectNodes("HoldingTime/Time");
+        XmlNodeList geminiHoldingTimeList = nodeList[(int)ZODIAC.GEMINI].SelectNodes("HoldingTime/Time");
 
         // Holding times are in seconds. They are subtracted by Time.deltaTime in the coroutines.
         for (int i = 0; i < geminiHoldingTimeList.Count; i++)
@@ -3650,7 +3650,7 @@ public class ItemManager : Singleton<ItemManager>
         }
 
         //Leo
-        XmlNodeList leoHoldingTimeList = nodeList[4].SelectNodes("HoldingTime/Time");
+        XmlNodeList leoHoldingTimeList = nodeList[(int)ZODIAC.LEO].SelectNodes("HoldingTime/Time");
 
         for (int i = 0; i < leoHoldingTimeList.Count; i++)
         {
@@ -3658,7 +3658,7 @@ public class ItemManager : Singleton<ItemManager>
         }
 
         //Aquarius
-        XmlNodeList aquariusHoldingTimeList = nodeList[10].SelectNodes("HoldingTime/Time");
+        XmlNodeList aquariusHoldingTimeList = nodeList[(int)ZODIAC.AQUARIUS].SelectNodes("HoldingTime/Time");
 
         for (int i = 0; i < aquariusHoldingTimeList.Count; i++)
         {
